@@ -140,8 +140,6 @@ namespace UnityEngine
                 mLevelToLoad = -1;
                 LoadLevel(level);
             }
-            mClick = null;
-            mBack = false;
             Time.time += 0.02f;
         }
 
