@@ -125,10 +125,10 @@ public class SkaterCamera : MonoBehaviour
 {
 			IntPtr class_Player = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");  
 			IntPtr field = AndroidJNI.GetStaticFieldID(class_Player, "currentActivity", "Landroid/app/Activity;");  
-			obj_Activity = AndroidJNI.GetStaticObjectField(class_Player, field);  
+			obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(class_Player, field));  
 			// The rest of this file calls methods on this activity class only after IsInstanceOf
 			// confirms that the current activity is of it; if it is not, the ad calls do nothing.
-			cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive");
+			cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive"));
 }
 	
 	// Update is called once per frame
@@ -145,15 +145,11 @@ public class SkaterCamera : MonoBehaviour
 		{
 			transform.position=new Vector3(mRole.transform.position.x+Screen.width/4,mRole.transform.position.y+25.29421f,transform.position.z);
 		}
-	}
-	
-	void OnGUI()
-	{
-		GUI.skin = mGUISkin;
 		
 		if(Application.platform==RuntimePlatform.Android)
 		{
 			// On Android the Escape (back) key pauses the same way as the on-screen Pause button.
+			// It is read here, once a frame, and not in OnGUI, which runs for each GUI event.
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				// Making the rigidbody kinematic freezes the rider in place while paused; Resume
@@ -165,6 +161,11 @@ public class SkaterCamera : MonoBehaviour
 				bCall=false;
 			}
 		}
+	}
+	
+	void OnGUI()
+	{
+		GUI.skin = mGUISkin;
 		
 		if(GUI.Button(new Rect(0*GlobalScript.GetHbili(),0*GlobalScript.GetHbili(),90f*GlobalScript.GetHbili(),90f*GlobalScript.GetHbili()),string.Empty,"Pause"))
 		{

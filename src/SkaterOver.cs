@@ -63,8 +63,8 @@ public class SkaterOver : MonoBehaviour {
     {
         IntPtr cls_UnityPlayerEx = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayerEx, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(cls_UnityPlayerEx, fid_Activity);
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayerEx, fid_Activity));
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive"));
 
     }
 

@@ -53,8 +53,8 @@ public class StartGame : MonoBehaviour {
     {
         IntPtr cls_UnityPlayerEx = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
         IntPtr fid_Activity = AndroidJNI.GetStaticFieldID(cls_UnityPlayerEx, "currentActivity", "Landroid/app/Activity;");
-        obj_Activity = AndroidJNI.GetStaticObjectField(cls_UnityPlayerEx, fid_Activity);
-        cls_OurAppNameActivityClass = AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive");
+        obj_Activity = AndroidJNI.NewGlobalRef(AndroidJNI.GetStaticObjectField(cls_UnityPlayerEx, fid_Activity));
+        cls_OurAppNameActivityClass = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("com/eltania/game/riderhero/UnityActive"));
 
     }
 
@@ -160,19 +160,19 @@ public class StartGame : MonoBehaviour {
 
 
     void Update () {
-
-    }
-
-    void OnGUI() {
-        GUI.skin = mGUISkin;
         if(Application.platform == RuntimePlatform.Android)
         {
-            // Back maps to Escape on Android, and here it opens the splash ad.
+            // Back maps to Escape on Android, and here it opens the splash ad. It is read here, once
+            // a frame, and not in OnGUI, which runs for each GUI event.
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 CallAdSplash();
             }
         }
+    }
+
+    void OnGUI() {
+        GUI.skin = mGUISkin;
         GUI.Box(new Rect(0,0,Screen.width,Screen.height),"","StartBg");
         if (GUI.Button (new Rect (Screen.width / 2 + 30 * GlobalScript.GetWbili(), Screen.height / 2 - 30 * GlobalScript.GetHbili(), 260 * GlobalScript.GetWbili(), 80 * GlobalScript.GetHbili()), "", "BStart"))
         {

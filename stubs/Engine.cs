@@ -129,9 +129,15 @@ namespace UnityEngine
             behaviours.ForEach(b => Send(b, "FixedUpdate", null));
             Physics.Step(0.02f);
             behaviours.ForEach(b => Send(b, "Update", null));
-            drawn.Clear();
-            behaviours.ForEach(b => Send(b, "OnGUI", null));
+            // OnGUI runs once for each GUI event, at least a layout and a repaint a frame; the
+            // screen is what the last drew, and a click is taken once.
+            for (int pass = 0; pass < 2; pass++)
+            {
+                drawn.Clear();
+                behaviours.ForEach(b => Send(b, "OnGUI", null));
+            }
 
+            AndroidJNI.FreeLocals();
             mObjects.RemoveAll(mDestroyed.Contains);
             mDestroyed.Clear();
             if (mLevelToLoad >= 0)

@@ -351,10 +351,14 @@ namespace UnityEngine
     }
 
     // Classes are the stand-ins of this assembly found by the last part of their path; handles are
-    // indexes into one table of what was handed out, 0 for nothing.
+    // indexes into one table of what was handed out, 0 for nothing. As on the phone, where each frame
+    // is one native call from Java, the classes and objects handed out are local references that the
+    // end of the frame frees; NewGlobalRef makes one that lasts, and field and method IDs last.
     public static class AndroidJNI
     {
+        private static readonly object mStale = new object();
         private static List<object> mHandles = new List<object> { null };
+        private static List<int> mLocals = new List<int>();
 
         private static IntPtr Handle(object obj)
         {
@@ -367,9 +371,38 @@ namespace UnityEngine
             return (IntPtr)index;
         }
 
+        private static IntPtr Add(object obj)
+        {
+            mHandles.Add(obj);
+            return (IntPtr)(mHandles.Count - 1);
+        }
+
+        private static IntPtr LocalRef(object obj)
+        {
+            IntPtr handle = Add(obj);
+            mLocals.Add((int)handle);
+            return handle;
+        }
+
+        internal static void FreeLocals()
+        {
+            mLocals.ForEach(index => mHandles[index] = mStale);
+            mLocals.Clear();
+        }
+
         private static object Get(IntPtr handle)
         {
-            return mHandles[(int)handle];
+            object obj = mHandles[(int)handle];
+            if (obj == mStale)
+            {
+                throw new InvalidOperationException("JNI: use of a freed local reference " + handle);
+            }
+            return obj;
+        }
+
+        public static IntPtr NewGlobalRef(IntPtr obj)
+        {
+            return Add(Get(obj));
         }
 
         public static int AttachCurrentThread()
@@ -380,7 +413,7 @@ namespace UnityEngine
         public static IntPtr FindClass(string name)
         {
             string last = name.Substring(name.LastIndexOf('/') + 1);
-            return Handle(Array.Find(typeof(AndroidJNI).Assembly.GetTypes(), type => type.Name == last));
+            return LocalRef(Array.Find(typeof(AndroidJNI).Assembly.GetTypes(), type => type.Name == last));
         }
 
         public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig)
@@ -390,7 +423,7 @@ namespace UnityEngine
 
         public static IntPtr GetStaticObjectField(IntPtr clazz, IntPtr fieldID)
         {
-            return Handle(((FieldInfo)Get(fieldID)).GetValue(null));
+            return LocalRef(((FieldInfo)Get(fieldID)).GetValue(null));
         }
 
         public static IntPtr GetMethodID(IntPtr clazz, string name, string sig)
