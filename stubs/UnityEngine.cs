@@ -363,12 +363,7 @@ namespace UnityEngine
         private static IntPtr Handle(object obj)
         {
             int index = mHandles.IndexOf(obj);
-            if (index < 0)
-            {
-                index = mHandles.Count;
-                mHandles.Add(obj);
-            }
-            return (IntPtr)index;
+            return index < 0 ? Add(obj) : (IntPtr)index;
         }
 
         private static IntPtr Add(object obj)
