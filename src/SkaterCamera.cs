@@ -58,11 +58,11 @@ public class SkaterCamera : MonoBehaviour
 			mStartDisTime=Time.time;
 			
 			GameObject GlobalODClass = GameObject.Find("GlobalOb");		
-			GlobalScript = (RidderGlobalVar)GlobalODClass.GetComponent(typeof(RidderGlobalVar));	
+			GlobalScript = GlobalODClass.GetComponent<RidderGlobalVar>();	
 			GlobalScript.ClearGoldCoin();
 			
 			mRole = GameObject.Find("Role");
-			SkaterScript = (SkaterControl)mRole.GetComponent(typeof(SkaterControl));
+			SkaterScript = mRole.GetComponent<SkaterControl>();
 			
 			// Distance is measured from the camera's x, which Update keeps at the rider's x plus a
 			// quarter screen width, so the same offset is added here to make the shown distance

@@ -94,7 +94,7 @@ public class SkaterControl : MonoBehaviour
     void Start () 
 	{
 		GameObject GlobalODClass = GameObject.Find("GlobalOb");		
-		GlobalScript = (RidderGlobalVar)GlobalODClass.GetComponent(typeof(RidderGlobalVar));	
+		GlobalScript = GlobalODClass.GetComponent<RidderGlobalVar>();	
 		
 		mDust=GameObject.Find("Dust");
 		mDustScript=mDust.GetComponent<exSpriteAnimation>();
@@ -113,7 +113,7 @@ public class SkaterControl : MonoBehaviour
 		
 		
 		camera=GameObject.Find("Main Camera");			
-		CameraScript = (SkaterCamera)camera.GetComponent(typeof(SkaterCamera));
+		CameraScript = camera.GetComponent<SkaterCamera>();
 
 		
 		
@@ -371,7 +371,7 @@ public class SkaterControl : MonoBehaviour
 		if(camera==null)
 		{
 			camera=GameObject.Find("Main Camera");			
-			CameraScript = (SkaterCamera)camera.GetComponent(typeof(SkaterCamera));
+			CameraScript = camera.GetComponent<SkaterCamera>();
 		}
 		
 		if (mState == RoleState.DEAD)

@@ -24,7 +24,7 @@ public class SkaterOver : MonoBehaviour {
         mStartPos = Screen.width / 2 - (3 * (140 + mDis) / 2);
         GameObject tem = GameObject.Find("GlobalOb");
         audio = tem.GetComponent<AudioSource>();
-        GlobalScript = (RidderGlobalVar) tem.GetComponent(typeof(RidderGlobalVar));
+        GlobalScript = tem.GetComponent<RidderGlobalVar>();
 
         // JNI calls need the calling thread attached to the Java VM, so this comes before any
         // lookup.

@@ -33,7 +33,7 @@ public class StartGame : MonoBehaviour {
         GameObject tem = GameObject.Find("GlobalOb");
         audio = tem.GetComponent<AudioSource>();
 
-        GlobalScript = (RidderGlobalVar) tem.GetComponent(typeof(RidderGlobalVar));
+        GlobalScript = tem.GetComponent<RidderGlobalVar>();
         // Ad size scales with screen height against a 320x50 banner. Example: height 480 gives
         // 480x75.
         GlobalScript.SetAdWidth((int)(320f * (Screen.height/320f)));

@@ -6,7 +6,7 @@ using UnityEngine;
 public class Wheel : MonoBehaviour {
     public void Awake ()
     {
-        WheelCollider wheel = (WheelCollider) GetComponent(typeof(WheelCollider));
+        WheelCollider wheel = GetComponent<WheelCollider>();
         // Set in Awake, so it applies before any Start.
         wheel.motorTorque = 10000;
     }

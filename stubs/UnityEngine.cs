@@ -50,12 +50,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component
         {
-            return (T)GetComponent(typeof(T));
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return mComponents.Find(type.IsInstanceOfType);
+            return (T)mComponents.Find(typeof(T).IsInstanceOfType);
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -81,11 +76,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
     }
 
