@@ -117,8 +117,7 @@ public class SkaterControl : MonoBehaviour
 
 		
 		
-		GameObject currentOb=null;
-		currentOb=GameObject.Find("bg");
+		GameObject currentOb=GameObject.Find("bg");
 		AudiBgSource=currentOb.GetComponent<AudioSource>();
 		if(GlobalScript.GetMusic()==1)
 		{
@@ -211,14 +210,11 @@ public class SkaterControl : MonoBehaviour
     void Update () 
 	{
         CheckCreatePre();
-			Vector3 postemp,dic;		
-			postemp=new Vector3(transform.position.x,transform.position.y,500);
-			dic=new Vector3(0,-1,0);
 			if(mState!=RoleState.DEAD)
 			{
 				// Casts down from z=500 against layer 9 only, up to 500 units; no hit or a ground
 				// distance over mCheckDis (80) counts as airborne.
-				if(!Physics.Raycast(postemp,dic ,out hitt, 500,1<<9))  
+				if(!Physics.Raycast(new Vector3(transform.position.x,transform.position.y,500),Vector3.down, out hitt, 500,1<<9))  
 				{
 					if(mState!=RoleState.JUMP)
 					{
