@@ -83,11 +83,11 @@ public class SkaterCamera : MonoBehaviour
 }
   public void CallPlayPauseAd()
 {
-			IntPtr method_SetActivty = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "PlayPauseAd", "(I)V");  
+			IntPtr method_PlayPauseAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "PlayPauseAd", "(I)V");  
 			if(AndroidJNI.IsInstanceOf(obj_Activity, cls_OurAppNameActivityClass))  
 			{  
 				// The pixel value sent is 270 scaled by GetHbili, so a factor of 1.5 sends 405.
-				AndroidJNI.CallVoidMethod(obj_Activity, method_SetActivty, new jvalue[1] { new jvalue { i = (int)(270*GlobalScript.GetHbili()) } });  
+				AndroidJNI.CallVoidMethod(obj_Activity, method_PlayPauseAd, new jvalue[1] { new jvalue { i = (int)(270*GlobalScript.GetHbili()) } });  
 			}  
 }
 	private void CallPlayAd(bool bload,bool bvisible)

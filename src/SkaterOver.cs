@@ -50,12 +50,12 @@ public class SkaterOver : MonoBehaviour {
 
     void CallGoAd()
     {
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GoGameAd", "(I)V");
+        IntPtr method_GoGameAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GoGameAd", "(I)V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
             jParams[0].i = 0;
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_GoGameAd,jParams);
         }
     }
 
@@ -70,13 +70,13 @@ public class SkaterOver : MonoBehaviour {
 
     void SubmitData(int Score,int Num)
     {
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "submitscore", "(II)V");
+        IntPtr method_submitscore = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "submitscore", "(II)V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[2];
             jParams[0].i = Score;
             jParams[1].i = Num;
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_submitscore,jParams);
         }
 
     }
@@ -88,12 +88,12 @@ public class SkaterOver : MonoBehaviour {
     bool ShowRateDlg(int Score)
     {
         bool bShow = false;
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartRateDlg", "(I)Z");
+        IntPtr method_RateDlg = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartRateDlg", "(I)Z");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
             jParams[0].i = Score;
-            bShow = AndroidJNI.CallBooleanMethod(obj_Activity,method_DisplayAd,jParams);
+            bShow = AndroidJNI.CallBooleanMethod(obj_Activity,method_RateDlg,jParams);
         }
         return bShow;
     }

@@ -72,12 +72,12 @@ public class StartGame : MonoBehaviour {
     int GetAdWidth()
     {
         int nWidth = 0;
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetAdWidth", "()I");
+        IntPtr method_GetAdWidth = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetAdWidth", "()I");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             // The array is unused because "()I" takes no arguments.
             jvalue[] jParams = new jvalue[1];
-            nWidth = AndroidJNI.CallIntMethod(obj_Activity,method_DisplayAd,jParams);
+            nWidth = AndroidJNI.CallIntMethod(obj_Activity,method_GetAdWidth,jParams);
         }
         return nWidth;
     }
@@ -85,76 +85,76 @@ public class StartGame : MonoBehaviour {
     int GetAdHeight()
     {
         int nHeight = 0;
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetAdHeight", "()I");
+        IntPtr method_GetAdHeight = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetAdHeight", "()I");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            nHeight = AndroidJNI.CallIntMethod(obj_Activity,method_DisplayAd,jParams);
+            nHeight = AndroidJNI.CallIntMethod(obj_Activity,method_GetAdHeight,jParams);
         }
         return nHeight;
     }
 
     void CallAdDisplay()
     {  
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartGameAd", "(I)V");
+        IntPtr method_StartGameAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "StartGameAd", "(I)V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
             // Offset sent to the activity. Example: height 480 with Hbili 1 and ad height 75 gives
             // 480 - (240 + 160 + 75) = 5.
             jParams[0].i = Screen.height - (int)(Screen.height/2 + 160*GlobalScript.GetHbili() + GlobalScript.getAdHeight());
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_StartGameAd,jParams);
         }
     }
     void CallAdSplash()
     {  
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "adsplashActivty", "()V");
+        IntPtr method_adsplashActivty = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "adsplashActivty", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_adsplashActivty,jParams);
         }
     }
 
     int  getExit()
     {
-        int bDis = 0;
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetExit", "()I");
+        int nExit = 0;
+        IntPtr method_GetExit = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "GetExit", "()I");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            bDis = AndroidJNI.CallIntMethod(obj_Activity,method_DisplayAd,jParams);
+            nExit = AndroidJNI.CallIntMethod(obj_Activity,method_GetExit,jParams);
         }
-        return bDis;
+        return nExit;
     }
 
     void CallScoreActivity()
     {
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "scoreActivty", "()V");
+        IntPtr method_scoreActivty = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "scoreActivty", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_scoreActivty,jParams);
         }
     }
 
     void CallSetActivity()
     {
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "SetActivty", "()V");
+        IntPtr method_SetActivty = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "SetActivty", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_SetActivty,jParams);
         }
     }
 
     void CallMoreActivity()
     {
-        IntPtr method_DisplayAd = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "gaShowMoreGame", "()V");
+        IntPtr method_gaShowMoreGame = AndroidJNI.GetMethodID(cls_OurAppNameActivityClass, "gaShowMoreGame", "()V");
         if(AndroidJNI.IsInstanceOf(obj_Activity,cls_OurAppNameActivityClass))
         {
             jvalue[] jParams = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity,method_DisplayAd,jParams);
+            AndroidJNI.CallVoidMethod(obj_Activity,method_gaShowMoreGame,jParams);
         }
     }
 
