@@ -20,7 +20,7 @@ public class SkaterCamera : MonoBehaviour
 	private GameObject mRole;
 	private bool bfire;
 	private bool bjump;
-	private bool bEnabeMutiTouch;
+	private bool bEnableMultiTouch;
 	private bool mJumpState;
 	
 	private float mStartPos;
@@ -57,8 +57,8 @@ public class SkaterCamera : MonoBehaviour
 			// (mDisTime, 10 s) and the hidden state (mDisableTime, 15 s).
 			mStartDisTime=Time.time;
 			
-			GameObject GlobalODClass = GameObject.Find("GlobalOb");		
-			GlobalScript = GlobalODClass.GetComponent<RidderGlobalVar>();	
+			GameObject globalOb = GameObject.Find("GlobalOb");		
+			GlobalScript = globalOb.GetComponent<RidderGlobalVar>();	
 			GlobalScript.ClearGoldCoin();
 			
 			mRole = GameObject.Find("Role");
@@ -176,28 +176,28 @@ public class SkaterCamera : MonoBehaviour
 			bCall=false;
 		}
 		
-		int mCurrentFace=SkaterScript.GetFaceState();
-		if(mCurrentFace==0)
+		int nFace=SkaterScript.GetFaceState();
+		if(nFace==0)
 		{
 			GUI.Label(new Rect(80*GlobalScript.GetHbili(),0,75f*GlobalScript.GetHbili(),85f*GlobalScript.GetHbili()),string.Empty,"NormalFace");
 		}
-		else if(mCurrentFace==1)
+		else if(nFace==1)
 		{
 			GUI.Label(new Rect(80*GlobalScript.GetHbili(),0,75f*GlobalScript.GetHbili(),85f*GlobalScript.GetHbili()),string.Empty,"HappyFace");
 		}
-		else if(mCurrentFace==2)
+		else if(nFace==2)
 		{
 			GUI.Label(new Rect(80*GlobalScript.GetHbili(),0,75f*GlobalScript.GetHbili(),85f*GlobalScript.GetHbili()),string.Empty,"AngryFace");
 		}		
-		else if(mCurrentFace==3)
+		else if(nFace==3)
 		{
 			GUI.Label(new Rect(80*GlobalScript.GetHbili(),0,75f*GlobalScript.GetHbili(),85f*GlobalScript.GetHbili()),string.Empty,"SadFace");
 		}
 		
 		// Integer truncation of camera x minus the start position; this can be negative if the
 		// rider moves back past the start.
-		int mComputerDistance=(int)(transform.position.x-mStartPos);
-		GlobalScript.SetDistance(mComputerDistance);
+		int nDistance=(int)(transform.position.x-mStartPos);
+		GlobalScript.SetDistance(nDistance);
 		
 		float w_start=155*GlobalScript.GetHbili();
 		
@@ -205,7 +205,7 @@ public class SkaterCamera : MonoBehaviour
 		{			
 			// Digit i is (distance / 10^i) % 10, drawn from right to left, so 1234 draws as
 			// 00001234 in 8 slots. A negative distance gives a style name such as "Num-3".
-			int outdistance=mComputerDistance/(int)Math.Pow(10,i);
+			int outdistance=nDistance/(int)Math.Pow(10,i);
 			GUI.Label(new Rect(w_start+(8-i)*20*GlobalScript.GetHbili(),30*GlobalScript.GetHbili(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outdistance%10);	
 		}
 		
@@ -219,8 +219,8 @@ public class SkaterCamera : MonoBehaviour
 				mGoldCount=GlobalScript.GetGoldCoin();
 				for(int i=0;i<5;i++)
 				{			
-					int outdistance=mGoldCount/(int)Math.Pow(10,i);
-					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),10*GlobalScript.GetHbili()+GlobalScript.getAdHeight(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outdistance%10);	
+					int outcount=mGoldCount/(int)Math.Pow(10,i);
+					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),10*GlobalScript.GetHbili()+GlobalScript.getAdHeight(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outcount%10);	
 				}
 				
 				GUI.Label(new Rect(Screen.width-150f*GlobalScript.GetHbili(),GlobalScript.getAdHeight(),35f*GlobalScript.GetWbili(),42f*GlobalScript.GetHbili()),string.Empty,"SmallCoin");	
@@ -240,8 +240,8 @@ public class SkaterCamera : MonoBehaviour
 				mGoldCount=GlobalScript.GetGoldCoin();
 				for(int i=0;i<5;i++)
 				{			
-					int outdistance=mGoldCount/(int)Math.Pow(10,i);
-					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),30*GlobalScript.GetHbili(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outdistance%10);	
+					int outcount=mGoldCount/(int)Math.Pow(10,i);
+					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),30*GlobalScript.GetHbili(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outcount%10);	
 				}
 				
 				GUI.Label(new Rect(Screen.width-150f*GlobalScript.GetHbili(),20*GlobalScript.GetHbili(),35f*GlobalScript.GetWbili(),42f*GlobalScript.GetHbili()),string.Empty,"SmallCoin");	
@@ -271,8 +271,8 @@ public class SkaterCamera : MonoBehaviour
 				mGoldCount=GlobalScript.GetGoldCoin();
 				for(int i=0;i<5;i++)
 				{			
-					int outdistance=mGoldCount/(int)Math.Pow(10,i);
-					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),30*GlobalScript.GetHbili(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outdistance%10);	
+					int outcount=mGoldCount/(int)Math.Pow(10,i);
+					GUI.Label(new Rect(w_start+(5-i+1)*20*GlobalScript.GetHbili(),30*GlobalScript.GetHbili(),20f*GlobalScript.GetHbili(),30f*GlobalScript.GetHbili()),string.Empty,"Num"+outcount%10);	
 				}
 				GUI.Label(new Rect(Screen.width-150f*GlobalScript.GetHbili(),20*GlobalScript.GetHbili(),35f*GlobalScript.GetWbili(),42f*GlobalScript.GetHbili()),string.Empty,"SmallCoin");	
 		}
@@ -298,16 +298,16 @@ public class SkaterCamera : MonoBehaviour
 			bjump=false;
 			foreach(Touch tch in Input.touches)
 			{
-				// Touch y grows upward, while w measures from the top, so only touches in the
+				// Touch y grows upward, while fromTop measures from the top, so only touches in the
 				// lower 8/14 of the screen count.
-				float w=Screen.height-tch.position.y;
+				float fromTop=Screen.height-tch.position.y;
 				if(tch.position.x>=Screen.width/14 && tch.position.x<=Screen.width*6/14 &&
-				   w>=Screen.height*6/14 && w<=Screen.height)
+				   fromTop>=Screen.height*6/14 && fromTop<=Screen.height)
 				{
 					bfire=true;
 				}
 				else if(tch.position.x>=Screen.width*8/14 && tch.position.x<=Screen.width&& 
-				   w>=Screen.height*6/14 && w<=Screen.height)
+				   fromTop>=Screen.height*6/14 && fromTop<=Screen.height)
 				{
 					bjump=true;
 				}

@@ -52,7 +52,7 @@ public class SkaterControl : MonoBehaviour
 	
 	private float mHappyLongTime=2;
 	private int FaceState;
-	private float mHanppyStartTime;
+	private float mHappyStartTime;
 	
 	private RoleAction mActionState;
 	private int mForceMaxCircle=3;
@@ -76,11 +76,11 @@ public class SkaterControl : MonoBehaviour
 	private float mAddTime=2;
 	private float mRoleMaxvelocity=500f;
 	
-	RaycastHit hitt=new RaycastHit();   
+	RaycastHit hit=new RaycastHit();   
 	
 	private float NowAdd;
 	private float NowDownForce;
-	private float mDeadMaxAngele=88;
+	private float mDeadMaxAngle=88;
 	private float mDisMaxx=6990;
 	private float mDisMiny=-425;
 	private float mTorque;
@@ -93,8 +93,8 @@ public class SkaterControl : MonoBehaviour
     // Use this for initialization
     void Start () 
 	{
-		GameObject GlobalODClass = GameObject.Find("GlobalOb");		
-		GlobalScript = GlobalODClass.GetComponent<RidderGlobalVar>();	
+		GameObject globalOb = GameObject.Find("GlobalOb");		
+		GlobalScript = globalOb.GetComponent<RidderGlobalVar>();	
 		
 		mDust=GameObject.Find("Dust");
 		mDustScript=mDust.GetComponent<exSpriteAnimation>();
@@ -109,7 +109,7 @@ public class SkaterControl : MonoBehaviour
 		// Setting the start time 5 s in the past keeps the first seconds outside the mAddTime
 		// boost window, and the happy face starts out expired.
 		mStartTime=Time.time-5;
-		mHanppyStartTime=mStartTime;
+		mHappyStartTime=mStartTime;
 		
 		
 		camera=GameObject.Find("Main Camera");			
@@ -153,7 +153,7 @@ public class SkaterControl : MonoBehaviour
 			 }
 		else
 		{
-			if(mHanppyStartTime+mHappyLongTime<Time.time)
+			if(mHappyStartTime+mHappyLongTime<Time.time)
 			{
 				FaceState=0;
 			}
@@ -214,7 +214,7 @@ public class SkaterControl : MonoBehaviour
 			{
 				// Casts down from z=500 against layer 9 only, up to 500 units; no hit or a ground
 				// distance over mCheckDis (80) counts as airborne.
-				if(!Physics.Raycast(new Vector3(transform.position.x,transform.position.y,500),Vector3.down, out hitt, 500,1<<9))  
+				if(!Physics.Raycast(new Vector3(transform.position.x,transform.position.y,500),Vector3.down, out hit, 500,1<<9))  
 				{
 					if(mState!=RoleState.JUMP)
 					{
@@ -234,7 +234,7 @@ public class SkaterControl : MonoBehaviour
 						mTorque=0;
 					}
 				}
-				else if(hitt.distance>mCheckDis)
+				else if(hit.distance>mCheckDis)
 				{
 					if(mState!=RoleState.JUMP)
 					{
@@ -385,7 +385,7 @@ public class SkaterControl : MonoBehaviour
 		{
 			// A tilt beyond 88 degrees either way, i.e. z in the range 88 to 272, counts as a fall
 			// and ends the run immediately.
-			if(transform.eulerAngles.z>mDeadMaxAngele && transform.eulerAngles.z < 360-mDeadMaxAngele)
+			if(transform.eulerAngles.z>mDeadMaxAngle && transform.eulerAngles.z < 360-mDeadMaxAngle)
 			{	
 				setState(RoleState.DEADOVER);
 				bDead=true;

@@ -22,9 +22,9 @@ public class SkaterOver : MonoBehaviour {
         // Centres a row of three 140-wide buttons with gaps of mDis. Example: width 854 gives 427
         // - 225 = 202.
         mStartPos = Screen.width / 2 - (3 * (140 + mDis) / 2);
-        GameObject tem = GameObject.Find("GlobalOb");
-        audio = tem.GetComponent<AudioSource>();
-        GlobalScript = tem.GetComponent<RidderGlobalVar>();
+        GameObject globalOb = GameObject.Find("GlobalOb");
+        audio = globalOb.GetComponent<AudioSource>();
+        GlobalScript = globalOb.GetComponent<RidderGlobalVar>();
 
         // JNI calls need the calling thread attached to the Java VM, so this comes before any
         // lookup.
@@ -110,13 +110,13 @@ public class SkaterOver : MonoBehaviour {
 
         // Distance is drawn left to right from x=565, skipping leading zeros. Eight digits are
         // checked, so values above 99,999,999 lose their high digits.
-        int sourse = GlobalScript.GetDistance();
+        int source = GlobalScript.GetDistance();
         float xliner  = 565 * GlobalScript.GetWbili();
         bool bNotZero = false;
         for (int i = 7; i >= 0; --i) {
             // Num keeps the higher digits, and Num%10 picks this one. Example: 4051 at i=2 gives
             // 40, which draws "0".
-            int Num = sourse / (int)Math.Pow(10,i);
+            int Num = source / (int)Math.Pow(10,i);
             if(!bNotZero && Num != 0)
             {
                 bNotZero = true;
@@ -131,13 +131,13 @@ public class SkaterOver : MonoBehaviour {
 
             }
 
-        sourse = GlobalScript.GetGoldCoin();
+        source = GlobalScript.GetGoldCoin();
         xliner  = 300 * GlobalScript.GetWbili();
         bNotZero = false;
         // Coins are drawn right to left from x=300, lowest digit first, stopping once the quotient
         // reaches zero.
         for (int i = 0; i < 8; ++i) {
-            int Num = sourse / (int)Math.Pow(10,i);
+            int Num = source / (int)Math.Pow(10,i);
             if(Num != 0 || (i == 0))
             {
                 GUI.Label(new Rect(xliner,150 * GlobalScript.GetHbili(),20 * GlobalScript.GetWbili(),26 * GlobalScript.GetHbili()),"","Num2"+Num%10);
@@ -146,11 +146,11 @@ public class SkaterOver : MonoBehaviour {
 
         }
 
-        sourse = GlobalScript.GetScore();
+        source = GlobalScript.GetScore();
         xliner  = 300 * GlobalScript.GetWbili();
         bNotZero = false;
         for (int i = 0; i < 8; ++i) {
-            int Num = sourse / (int)Math.Pow(10,i);
+            int Num = source / (int)Math.Pow(10,i);
             if(Num != 0 || (i == 0))
             {
                 GUI.Label(new Rect(xliner,240 * GlobalScript.GetHbili(),20 * GlobalScript.GetWbili(),26 * GlobalScript.GetHbili()),"","Num2"+Num%10);
@@ -159,11 +159,11 @@ public class SkaterOver : MonoBehaviour {
 
         }
         // The stored best score uses the same left-to-right layout as distance, one row lower.
-        sourse = GlobalScript.GetStoreScore();
+        source = GlobalScript.GetStoreScore();
         xliner  = 565 * GlobalScript.GetWbili();
         bNotZero = false;
         for (int i = 7; i >= 0; --i) {
-            int Num = sourse / (int)Math.Pow(10,i);
+            int Num = source / (int)Math.Pow(10,i);
             if(!bNotZero && Num != 0)
             {
                 bNotZero = true;

@@ -30,10 +30,10 @@ public class StartGame : MonoBehaviour {
     }
 
     void Start () {
-        GameObject tem = GameObject.Find("GlobalOb");
-        audio = tem.GetComponent<AudioSource>();
+        GameObject globalOb = GameObject.Find("GlobalOb");
+        audio = globalOb.GetComponent<AudioSource>();
 
-        GlobalScript = tem.GetComponent<RidderGlobalVar>();
+        GlobalScript = globalOb.GetComponent<RidderGlobalVar>();
         // Ad size scales with screen height against a 320x50 banner. Example: height 480 gives
         // 480x75.
         GlobalScript.SetAdWidth((int)(320f * (Screen.height/320f)));
